@@ -88,6 +88,8 @@ public class AdsManager : MonoBehaviour {
 			return true;
 
 		}
+		DestroyAdmobInterstitial_1 ();
+		RequestAdmobInterstitial_1 ();
 		return false;
 	}
 
@@ -130,6 +132,8 @@ public class AdsManager : MonoBehaviour {
 			return true;
 
 		}
+		DestroyAdmobInterstitial_2 ();
+		RequestAdmobInterstitial_2 ();
 		return false;
 	}
 
