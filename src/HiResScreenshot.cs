@@ -50,21 +50,21 @@ public class HiResScreenshot : MonoBehaviour {
             Debug.Log( numberOfScreenshot);
         }
 
+        // Set only on a press, from an integer, so speed moves in whole steps: "=" gives 2, 3...,
+        // and "-" stops at 0, which pauses.
         if (Input.GetKeyDown("="))
         {
             timescale++;
 			Debug.Log ("Time Scale is: "+timescale.ToString());
+			Time.timeScale = timescale;
         }
 
-		if (Input.GetKeyDown("-"))
+		if (Input.GetKeyDown("-") && timescale > 0)
         {
 			timescale--;
 			Debug.Log ("Time Scale is: "+timescale.ToString());
+			Time.timeScale = timescale;
         }
-
-        // Applied every frame from an integer, so speed moves in whole steps: "=" gives 2, 3...,
-        // and 0 pauses.
-        Time.timeScale = timescale;
 	}
 
 	private void DecideWhatResolutionWeUse()
@@ -142,6 +142,7 @@ public class HiResScreenshot : MonoBehaviour {
 		RenderTexture.active = null; // added to avoid errors
 		Destroy(rt);
 		byte[] bytes = screenShot.EncodeToPNG();
+		Destroy(screenShot);
         
 		// The name is taken before the counter is incremented, so captures are numbered 2, 3, 4...
 		// and R steps back one so the next capture overwrites the last file.
@@ -157,9 +158,9 @@ public class HiResScreenshot : MonoBehaviour {
         
         // The object survives scene loads, so the camera is looked up again by the MainCamera tag
         // in each scene.
-        camera = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
+        camera = GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
       
-		Debug.Log (camera.ToString ());
+		Debug.Log (camera);
 
         if (camera == null)
         {
