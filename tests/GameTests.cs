@@ -6,9 +6,9 @@ using UnityEngine.UI;
 using Xunit;
 
 // One class, so the tests run one at a time: the engine's state is static.
-public class JobTests
+public class GameTests
 {
-	public JobTests()
+	public GameTests()
 	{
 		Directory.SetCurrentDirectory(Directory.CreateTempSubdirectory().FullName);
 		Environment.SetEnvironmentVariable("NO_FILL", null);
